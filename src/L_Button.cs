@@ -260,21 +260,21 @@ public class L_Button : MonoBehaviour
 		//确保第一次购买
 		if(!PlayerPrefs.HasKey("Pay_1jiao"))
 		{
-			EasySDK.CallPay("YOUR_PAYCODE_02");
+			EasySDK.CallPay("PAYCODE_02");
 			PlayerPrefs.SetInt("Pay_1jiao",1);
 		}
 	}
 	void Pay1yuan()
 	{
-		EasySDK.CallPay("YOUR_PAYCODE_03");
+		EasySDK.CallPay("PAYCODE_03");
 	}
 	void Pay3yuan()
 	{
-		EasySDK.CallPay("YOUR_PAYCODE_04");
+		EasySDK.CallPay("PAYCODE_04");
 	}
 	void Pay10yuan()
 	{
-		EasySDK.CallPay("YOUR_PAYCODE_05");
+		EasySDK.CallPay("PAYCODE_05");
 	}
 	void Skill_Bomb()
 	{
