@@ -1,6 +1,7 @@
 // Working replacement for the iTween tween library, written from the scripts' calls: each tween is a
 // component on its object that changes it frame by frame over its time, in scaled time unless
-// "ignoretimescale" is set. A new tween of a kind replaces the one of that kind on the object.
+// "ignoretimescale" is set. A new tween of a kind replaces the ones of that kind on the object when it
+// starts, or at once when it takes no time.
 using System;
 using System.Collections;
 using System.Linq;
@@ -11,6 +12,8 @@ public class iTween : MonoBehaviour
 	public enum EaseType { linear, easeOutBack }
 	enum Kind { Move, Scale, Rotate, Shake, Color }
 
+	static int launches;
+	int order;
 	Kind kind;
 	Vector3 from, to;
 	Renderer[] renderers;
@@ -81,12 +84,12 @@ public class iTween : MonoBehaviour
 		var rs = target.GetComponentsInChildren<Renderer>();
 		var now = rs.Select(r => r.color).ToArray();
 		var given = now.Select(c => color ?? new Color(c.r, c.g, c.b, alpha)).ToArray();
-		var tween = Launch(target, Kind.Color, Vector3.zero, Vector3.zero, Hash("time", time), false);
+		var tween = Launch(target, Kind.Color, Vector3.zero, Vector3.zero, Hash("time", time));
 		tween.renderers = rs;
 		tween.fromColors = from ? given : now;
 		tween.toColors = from ? now : given;
-		tween.Apply(time <= 0 ? 1 : 0);
-		if (time <= 0) DestroyImmediate(tween);
+		if (time <= 0) tween.Finish();
+		else tween.Apply(0);
 	}
 
 	static Vector3 Axes(Hashtable args, Vector3 v)
@@ -103,19 +106,30 @@ public class iTween : MonoBehaviour
 		return target.GetComponents<iTween>().FirstOrDefault(t => t.kind == kind);
 	}
 
-	static iTween Launch(GameObject target, Kind kind, Vector3 from, Vector3 to, Hashtable args, bool apply = true)
+	static iTween Launch(GameObject target, Kind kind, Vector3 from, Vector3 to, Hashtable args)
 	{
-		var running = Running(target, kind);
-		if (running != null) DestroyImmediate(running);
 		var tween = target.AddComponent<iTween>();
+		tween.order = ++launches;
 		tween.kind = kind;
 		tween.from = from;
 		tween.to = to;
 		tween.time = args.ContainsKey("speed") ? (to - from).magnitude / Value(args, "speed", 1) : Value(args, "time", 1);
 		tween.ignoreTimeScale = args.ContainsKey("ignoretimescale") && (bool)args["ignoretimescale"];
 		tween.ease = (EaseType)(args["easeType"] ?? args["easetype"] ?? EaseType.linear);
-		if (apply && tween.time <= 0) { tween.Apply(1); DestroyImmediate(tween); }
+		if (kind != Kind.Color && tween.time <= 0) tween.Finish();
 		return tween;
+	}
+
+	void Start()
+	{
+		foreach (var t in GetComponents<iTween>()) if (t.kind == kind && t.order < order) DestroyImmediate(t);
+	}
+
+	void Finish()
+	{
+		Start();
+		Apply(1);
+		DestroyImmediate(this);
 	}
 
 	void Update()
