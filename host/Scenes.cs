@@ -192,13 +192,20 @@ public static class Scenes
 		Obj("Flame3P", -1, 1);
 	}
 
-	static GameObject Target(bool life)
+	/// <summary>A thrown object's prefab: a container holding its body, which falls and takes taps.</summary>
+	static GameObject Thrown(string name, string bodyName, int sounds, out GameObject body)
 	{
-		var all = Obj("Enemy", 0, 0);
-		var body = Sprite("Zombie", 0, 0, 0, all).gameObject;
+		var all = Obj(name, 0, 0);
+		body = Sprite(bodyName, 0, 0, 0, all).gameObject;
 		Box(body, 0.9f, 0.9f);
 		body.AddComponent<Rigidbody>();
-		Sounds(body, 5);
+		Sounds(body, sounds);
+		return all;
+	}
+
+	static GameObject Target(bool life)
+	{
+		var all = Thrown("Enemy", "Target", 5, out var body);
 		var smoke = Anim("Smoke", 0, 0, -0.2f, all, ("Smoke", 0.5f));
 		var score = Text("AddScore", 0, 0, -0.1f, "", all);
 		if (life)
@@ -217,11 +224,7 @@ public static class Scenes
 
 	static GameObject BombPrefab(bool life)
 	{
-		var all = Obj("Bomb", 0, 0);
-		var body = Sprite("BombBody", 0, 0, 0, all).gameObject;
-		Box(body, 0.9f, 0.9f);
-		body.AddComponent<Rigidbody>();
-		Sounds(body, 2);
+		var all = Thrown("Bomb", "BombBody", 2, out var body);
 		var spark = Anim("BombSpark", 0, 0.5f, -0.1f, body, ("Spark", float.PositiveInfinity));
 		var text = Text("ReduceScore", 0, 0, -0.1f, "-1000", all);
 		if (life)
