@@ -12,13 +12,14 @@ public class LifeModeTests : GameTest
 
 	static bool Shown(string name) { return GameObject.Find(name) != null; }
 
-	[Fact]
-	public void TapsScoreByTypeMissesCostLivesAndTheRecordIsKept()
+	[Theory]
+	[InlineData(1, 100)]
+	[InlineData(2, 300)]
+	[InlineData(3, 200)]
+	public void TapsScoreByTypeMissesCostLivesAndTheRecordIsKept(int type, int points)
 	{
-		var target = Target<L_Enemy>(e => e.GetComponent<tk2dSprite>().spriteId > 0);
-		int type = target.GetComponent<tk2dSprite>().spriteId;
-		Tap(target);
-		Assert.Equal(new[] { 0, 100, 300, 200 }[type], L_Enemy.score);
+		Tap(Target<L_Enemy>(e => e.GetComponent<tk2dSprite>().spriteId == type, 20));
+		Assert.Equal(points, L_Enemy.score);
 		Assert.True(Until(() => L_GameControl.Life == 2, 10));
 		Do("wait 0.1");
 		Assert.False(GameObject.Find("Die3").renderer.enabled);

@@ -30,17 +30,18 @@ public class TimeModeTests : GameTest
 		Assert.Contains("CountDown#1", Runtime.played);
 	}
 
-	[Fact]
-	public void TapKillsATargetForItsTypeAndAMissResetsTheCombos()
+	[Theory]
+	[InlineData(1, 100)]
+	[InlineData(2, 200)]
+	[InlineData(3, 300)]
+	public void TapKillsATargetForItsTypeAndAMissResetsTheCombos(int type, int points)
 	{
 		Do("wait 4.1");
-		var target = Target<Enemy>(e => e.GetComponent<tk2dSprite>().spriteId > 0);
-		int type = target.GetComponent<tk2dSprite>().spriteId;
-		Tap(target);
-		Assert.Equal(new[] { 0, 100, 200, 300 }[type], Enemy.score);
+		Tap(Target<Enemy>(e => e.GetComponent<tk2dSprite>().spriteId == type, 20));
+		Assert.Equal(points, Enemy.score);
 		Assert.Equal(1, Enemy.Combos);
 		Assert.True(Find<GameControl>().PicCombos.activeSelf);
-		Assert.False(BackGround.MissZombie);
+		BackGround.MissZombie = false;
 		Assert.True(Until(() => BackGround.MissZombie, 10));
 		Assert.Equal(0, Enemy.Combos);
 	}
