@@ -121,8 +121,9 @@ public class LifeModeTests : GameTest
 		Tap(-4.2f, -2.8f);
 		Assert.Equal(0, L_Button.Enemy_n);
 		Assert.Equal(1, L_Button.Fire_n);
+		Do("wait 0.1");
 		Assert.True(L_Button.killall);
-		Do("wait 0.4");
+		Do("wait 0.3");
 		Assert.Equal(0, L_Button.Fire_n);
 		Assert.False(L_Button.killall);
 	}

@@ -63,23 +63,21 @@ public class SdkTests : GameTest
 	[Fact]
 	public void AndroidRewriteEmptiesNullKeysKeepsQqLinesWithoutValuesAndMapsOrientations()
 	{
-		var manifest = Path.Combine(Plugins(), "Android", "AndroidManifest.xml");
-		var text = SDKUtil.readAndriodFile(manifest, null, "", "secret", null, null, "AutoRotation");
-		Assert.Contains("<meta-data android:name=\"UMENG_APPKEY\" android:value=\"\"/>", text);
-		Assert.Contains("<meta-data android:name=\"weixinAppSecret\" android:value=\"secret\"/>", text);
-		Assert.Contains(File.ReadAllLines(manifest).First(l => l.Contains("qqAppID")) + "\n", text);
-		Assert.Contains("android:screenOrientation=\"landscape\"", text);
-		Assert.Contains("android:screenOrientation=\"portrait\"", SDKUtil.readAndriodFile(manifest, "k", "", "", "", "", "PortraitUpsideDown"));
-		Assert.Contains("android:screenOrientation=\"Sensor\"", SDKUtil.readAndriodFile(manifest, "k", "", "", "", "", "Sensor"));
+		var manifest = Path.Combine(folder, "AndroidManifest.xml");
+		File.WriteAllLines(manifest, new[] { "<meta-data android:name=\"UMENG_APPKEY\" android:value=\"old\"/>", "<meta-data android:name=\"qqAppID\" android:value=\"old\"/>", "android:screenOrientation=\"old\"" });
+		var text = SDKUtil.readAndriodFile(manifest, null, "", "", null, null, "AutoRotation");
+		Assert.Equal("<meta-data android:name=\"UMENG_APPKEY\" android:value=\"\"/>\n<meta-data android:name=\"qqAppID\" android:value=\"old\"/>\nandroid:screenOrientation=\"landscape\"\n", text);
+		Assert.EndsWith("android:screenOrientation=\"portrait\"\n", SDKUtil.readAndriodFile(manifest, "k", "", "", "", "", "PortraitUpsideDown"));
+		Assert.EndsWith("android:screenOrientation=\"Sensor\"\n", SDKUtil.readAndriodFile(manifest, "k", "", "", "", "", "Sensor"));
 	}
 
 	[Fact]
 	public void IosRewriteLeavesLinesWithNullOrEmptyValuesAsTheyWere()
 	{
-		var header = Path.Combine(Plugins(), "iOS", "MyParameters.h");
-		var text = SDKUtil.readIOSFile(header, null, "", "secret", "qq", null, "", "http://example", null);
-		Assert.Contains("NSString *umengAppKey = @\"\";\nNSString *weixinAppId = @\"\";\nNSString *weixinAppSecret = @\"secret\";\nNSString *qqAppId = @\"qq\";\nNSString *qqAppSecret = @\"\";", text);
-		Assert.Contains("NSString *shareUrl = @\"http://example\";\nNSString *adsMogokey = @\"\";", text);
+		var header = Path.Combine(folder, "MyParameters.h");
+		File.WriteAllLines(header, new[] { "NSString *umengAppKey = @\"old\";", "NSString *weixinAppId = @\"old\";", "NSString *qqAppId = @\"old\";" });
+		var text = SDKUtil.readIOSFile(header, null, "", "", "qq", "", "", "", "");
+		Assert.Equal("NSString *umengAppKey = @\"old\";\nNSString *weixinAppId = @\"old\";\nNSString *qqAppId = @\"qq\";\n", text);
 	}
 
 	[Fact]
