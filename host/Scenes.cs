@@ -225,7 +225,7 @@ public static class Scenes
 	static GameObject BombPrefab(bool life)
 	{
 		var all = Thrown("Bomb", "BombBody", 2, out var body);
-		var spark = Anim("BombSpark", 0, 0.5f, -0.1f, body, ("Spark", float.PositiveInfinity));
+		var spark = Anim("BombSpark", 0, 0.5f, -0.1f, body);
 		var text = Text("ReduceScore", 0, 0, -0.1f, "-1000", all);
 		if (life)
 		{
