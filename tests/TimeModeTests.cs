@@ -80,13 +80,19 @@ public class TimeModeTests : GameTest
 		Assert.Equal(new Vector3(0, 0, 5), GameObject.Find("BackGround").transform.position);
 	}
 
+	/// <summary>Taps the next special target, given its colour: sprite 0 is blue, 1 red.</summary>
+	static void TapSpecial(int sprite, float seconds)
+	{
+		var special = Target<SpecialEnemy>(s => true, seconds);
+		special.GetComponent<tk2dSprite>().spriteId = sprite;
+		Tap(special);
+	}
+
 	[Fact]
 	public void BlueSpecialHalvesTheSpeedForThreeSecondsOfGameTime()
 	{
 		Do("wait 4.1");
-		var special = Target<SpecialEnemy>(s => true);
-		special.GetComponent<tk2dSprite>().spriteId = 0;
-		Tap(special);
+		TapSpecial(0, 10);
 		Assert.True(SpecialEnemy.blue);
 		Assert.Equal(0.5f, Time.timeScale);
 		Do("wait 5.8");
@@ -100,9 +106,7 @@ public class TimeModeTests : GameTest
 	public void RedSpecialBringsMoreTargetsUntilFiveSecondsOrGameOver()
 	{
 		Do("wait 4.1");
-		var special = Target<SpecialEnemy>(s => true);
-		special.GetComponent<tk2dSprite>().spriteId = 1;
-		Tap(special);
+		TapSpecial(1, 10);
 		Assert.True(SpecialEnemy.Addamount);
 		var seen = new HashSet<Enemy>();
 		Until(() => { seen.UnionWith(All<Enemy>()); return false; }, 4);
@@ -110,9 +114,7 @@ public class TimeModeTests : GameTest
 		Do("wait 1.1");
 		Assert.False(SpecialEnemy.Addamount);
 
-		special = Target<SpecialEnemy>(s => true, 12);
-		special.GetComponent<tk2dSprite>().spriteId = 1;
-		Tap(special);
+		TapSpecial(1, 12);
 		GameEventManager.TriggerGameOver();
 		Assert.False(SpecialEnemy.Addamount);
 		Assert.False(SpecialEnemy.isspecialtime);
