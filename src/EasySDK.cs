@@ -104,8 +104,9 @@ public class EasySDK : MonoBehaviour
 		SocialSdkController.InitSocial(umengAppKey, shareTitle, shareContent, shareUrl, useWeixin);
 	}
 
-	void OnApplicationPause()
+	void OnApplicationPause(bool pauseStatus)
     {
+		isPause = pauseStatus;
 		if (isPause)
 		{
 			UmengController.onPause();
@@ -114,8 +115,6 @@ public class EasySDK : MonoBehaviour
 		{
 			UmengController.onResume(umengAppKey, UmengController.channel);
 		}
-
-		isPause = !isPause;
     }
 
 	void OnApplicationQuit()

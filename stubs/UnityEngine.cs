@@ -165,6 +165,7 @@ namespace UnityEngine
 	{
 		public void Invoke(string methodName, float time) { Runtime.invokes.Add(new Runtime.Invocation { owner = this, method = methodName, due = Time.time + time, repeat = -1 }); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Runtime.invokes.Add(new Runtime.Invocation { owner = this, method = methodName, due = Time.time + time, repeat = repeatRate }); }
+		public void CancelInvoke(string methodName) { Runtime.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
 		public void StartCoroutine(string methodName)
 		{
 			if (Runtime.Call(this, methodName, null) is IEnumerator e) Runtime.Step(new Runtime.Routine { owner = this, body = e });
@@ -403,7 +404,7 @@ namespace UnityEngine
 		public const float FrameSeconds = 1f / 60f;
 		public static Action<int> SceneBuilder;
 		public static int pendingLevel = -1, loadedLevel = -1;
-		public static bool quit, pointerDown, escape;
+		public static bool quit, pointerDown, escape, started;
 		public static readonly List<GameObject> objects = new List<GameObject>();
 		public static readonly List<string> played = new List<string>();
 		public static readonly List<(Rect, string)> guiButtons = new List<(Rect, string)>();
@@ -421,7 +422,7 @@ namespace UnityEngine
 		{
 			objects.Clear(); played.Clear(); guiButtons.Clear(); destroys.Clear(); invokes.Clear(); routines.Clear();
 			pendingLevel = loadedLevel = -1;
-			quit = pointerDown = escape = Input.held = Input.down = Input.escape = false;
+			quit = pointerDown = escape = started = Input.held = Input.down = Input.escape = false;
 			Time.time = Time.deltaTime = 0; Time.timeScale = 1;
 			hover = pressed = null;
 		}
@@ -436,6 +437,8 @@ namespace UnityEngine
 			SceneBuilder(level);
 			suspended--;
 			foreach (var o in objects.Skip(first).ToArray()) Refresh(o);
+			// As the player does at start-up, after Awake and OnEnable: the app is not paused.
+			if (!started) { started = true; Broadcast("OnApplicationPause", false); }
 			EndOfFrame();
 		}
 
@@ -492,7 +495,7 @@ namespace UnityEngine
 			foreach (var i in invokes.ToArray())
 			{
 				if (!i.owner) { invokes.Remove(i); continue; }
-				if (Time.time < i.due) continue;
+				if (Time.time < i.due || !invokes.Contains(i)) continue;
 				if (i.repeat < 0) invokes.Remove(i); else i.due += i.repeat;
 				Call(i.owner, i.method, null);
 			}

@@ -92,6 +92,6 @@ public class MenuTests : GameTest
 		Application.LoadLevel(Scenes.Menu);
 		Do("wait 0.1");
 		Assert.Single(Runtime.objects, o => o.GetComponent<EasySDK>() != null);
-		Assert.Equal(new[] { "onResume YOUR_UMENG_APP_KEY ", "init", "startLevel Game", "onPause", "onResume YOUR_UMENG_APP_KEY baidu" }, AndroidSide.UMGameAgent.calls);
+		Assert.Equal(new[] { "onResume YOUR_UMENG_APP_KEY ", "onResume YOUR_UMENG_APP_KEY ", "init", "startLevel Game", "onPause", "onResume YOUR_UMENG_APP_KEY baidu" }, AndroidSide.UMGameAgent.calls);
 	}
 }
