@@ -5,7 +5,7 @@ public class L_Enemy : MonoBehaviour {
 	public tk2dSpriteAnimator Smoke;
 	public tk2dTextMesh addscore;
 	private tk2dSprite enemy;
-	private static int number;
+	public static int number;
 	private int enemyID;
 	public static int score = 0;
 	private int life = 3;

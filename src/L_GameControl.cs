@@ -121,6 +121,7 @@ public class L_GameControl : MonoBehaviour {
 		nextBombtime=Time.time+Random.Range(6f,8f);
 		Life = 3;
         L_Enemy.score = 0;
+        L_Enemy.number = 0;
         enabled = true;
     }
     private void OnDestroy() {

@@ -32,10 +32,14 @@ public class LifeModeTests : GameTest
 	[Fact]
 	public void TypeZeroTargetTakesThreeHitsForEightHundredAndAtMostTwoLive()
 	{
-		var prefab = Find<L_GameControl>().EnemyPrefab;
-		for (int i = 0; i < 40; i++) Object.Instantiate(prefab, new Vector3(0, -6, 0), Quaternion.identity);
-		Runtime.Frame();
-		Assert.Equal(2, All<L_Enemy>().Count(e => e.GetComponent<tk2dSprite>().spriteId == 0));
+		for (int round = 0; round < 2; round++)
+		{
+			var prefab = Find<L_GameControl>().EnemyPrefab;
+			for (int i = 0; i < 40; i++) Object.Instantiate(prefab, new Vector3(0, -6, 0), Quaternion.identity);
+			Runtime.Frame();
+			Assert.Equal(2, All<L_Enemy>().Count(e => e.GetComponent<tk2dSprite>().spriteId == 0));
+			if (round == 0) Do("tap 3.3 2.8", "wait 4.2");
+		}
 
 		var target = Target<L_Enemy>(e => e.GetComponent<tk2dSprite>().spriteId == 0);
 		foreach (var other in All<L_Enemy>().Where(e => e != target)) Object.Destroy(other.gameObject);
