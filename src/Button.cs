@@ -81,6 +81,7 @@ public class Button : MonoBehaviour {
 		SpecialEnemy.isspecialtime = false;
 		SpecialEnemy.blue = false;
 		SpecialEnemy.red = false;
+		isPause = false;
 		Application.LoadLevel(1);
 	}
 
@@ -140,6 +141,7 @@ public class Button : MonoBehaviour {
 		Play.gameObject.SetActive(false);
 		Pback.gameObject.SetActive(false);
 		isPause = false;
+		CancelInvoke("stop");
 	}
 	void failure()
 	{

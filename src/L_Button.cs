@@ -112,6 +112,7 @@ public class L_Button : MonoBehaviour
 		SpecialEnemy.isspecialtime = false;
 		SpecialEnemy.blue = false;
 		SpecialEnemy.red = false;
+		isPause = false;
 		Application.LoadLevel(2);
 	}
 	void RestartBigger() 
@@ -160,6 +161,7 @@ public class L_Button : MonoBehaviour
 		Play.gameObject.SetActive(false);
 		L_Pback.SetActive(false);
 		isPause = false;
+		CancelInvoke("stop");
 	}
 	void failure()
 	{
