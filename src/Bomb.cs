@@ -10,7 +10,7 @@ public class Bomb : MonoBehaviour {
 	public tk2dSpriteAnimator BombSpark;
 	public tk2dTextMesh ReduceScore;
 	private bool istrigger;
-	private static float speed;
+	private float speed;
 	public static bool isboom;
 	
 	void Start () {

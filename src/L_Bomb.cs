@@ -14,10 +14,9 @@ public class L_Bomb : MonoBehaviour {
 	private bool istrigger = false;
 	
 	/// <summary>
-	/// This field is static, so setting it to 0 when one bomb explodes also stops every other bomb
-	/// from spinning.
+	/// This bomb's spin; it is set to 0 when the bomb explodes.
 	/// </summary>
-	private static float speed;
+	private float speed;
 	public static bool isexplode = false;
 	// Use this for initialization
 	void Start () {
