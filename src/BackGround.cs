@@ -124,6 +124,7 @@ public class BackGround : MonoBehaviour {
 	void OnDisable()
 	{
 		GameEventManager.GameOver -= GameOver;
+		GameEventManager.GameStart -= GameStart;
 	}
 	void GameOver()
 	{

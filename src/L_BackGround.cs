@@ -45,8 +45,7 @@ public class L_BackGround : MonoBehaviour {
 		ShowScore.renderer.enabled = false;
 		TotalScore.renderer.enabled = false;
 		
-		// Only GameOver is unsubscribed in OnDisable. The GameStart handler stays on the static
-		// event.
+		// Both handlers are unsubscribed in OnDisable.
 		GameEventManager.GameOver += new GameEventManager.GameEvent(GameOver);
 		GameEventManager.GameStart += new GameEventManager.GameEvent(GameStart);
 		
@@ -96,6 +95,7 @@ public class L_BackGround : MonoBehaviour {
 	
 	void OnDisable(){
 		GameEventManager.GameOver -= new GameEventManager.GameEvent(GameOver);
+		GameEventManager.GameStart -= new GameEventManager.GameEvent(GameStart);
 		
 	}
 	

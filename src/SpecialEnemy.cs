@@ -108,6 +108,10 @@ public class SpecialEnemy : MonoBehaviour {
 		Text.renderer.enabled = false;
 	}
 
+	void OnDestroy() {
+		GameEventManager.GameOver -= GameOver;
+	}
+
 	void GameOver() {
 		isspecialtime = false;
 		blue = false;
