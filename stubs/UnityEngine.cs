@@ -404,7 +404,8 @@ namespace UnityEngine
 		public const float FrameSeconds = 1f / 60f;
 		public static Action<int> SceneBuilder;
 		public static int pendingLevel = -1, loadedLevel = -1;
-		public static bool quit, pointerDown, escape, started;
+		public static bool quit, pointerDown, escape;
+		static bool started;
 		public static readonly List<GameObject> objects = new List<GameObject>();
 		public static readonly List<string> played = new List<string>();
 		public static readonly List<(Rect, string)> guiButtons = new List<(Rect, string)>();
