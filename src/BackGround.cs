@@ -217,22 +217,22 @@ public class BackGround : MonoBehaviour {
 	{
 		if(Button.sound)
 		{
-		(GetComponentsInChildren<tk2dSpriteAnimator>())[0].audio.Play();
+		GetComponentsInChildren<tk2dSpriteAnimator>()[0].audio.Play();
 		}
 		yield return new WaitForSeconds(1);
 		if(Button.sound)
 		{
-		(GetComponentsInChildren<tk2dSpriteAnimator>())[0].audio.Play();
+		GetComponentsInChildren<tk2dSpriteAnimator>()[0].audio.Play();
 		}
 		yield return new WaitForSeconds(1);
 		if(Button.sound)
 		{
-		(GetComponentsInChildren<tk2dSpriteAnimator>())[0].audio.Play();
+		GetComponentsInChildren<tk2dSpriteAnimator>()[0].audio.Play();
 		}
 		yield return new WaitForSeconds(1);
 		if(Button.sound)
 		{
-		(GetComponentsInChildren<tk2dSpriteAnimator>())[0].GetComponents<AudioSource>()[1].Play();
+		GetComponentsInChildren<tk2dSpriteAnimator>()[0].GetComponents<AudioSource>()[1].Play();
 		}
 	}
 

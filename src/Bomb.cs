@@ -17,7 +17,7 @@ public class Bomb : MonoBehaviour {
 		
 		if(Button.sound)
 		{
-			(GetComponents<AudioSource>())[1].Play();
+			GetComponents<AudioSource>()[1].Play();
 		}
 		speed = 150;
 		ReduceScore.renderer.enabled = false;

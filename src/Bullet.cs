@@ -61,7 +61,7 @@ public class Bullet : MonoBehaviour {
 		direction = mouseWP - startposition;
 		// This converts radians to degrees. The +270 turns the sprite so its long axis points
 		// along the shot.
-		angle = Mathf.Atan2(direction.y, direction.x) * 57.29578f;
+		angle = Mathf.Atan2(direction.y, direction.x) * Mathf.Rad2Deg;
 		
 		
 		Transform bullet = BulletQueue.Dequeue();

@@ -51,7 +51,7 @@ public class L_Bullet : MonoBehaviour
 	IEnumerator Fire()
 	{				
 		direction = mouseWP-startposition ;
-		angle = (float)Mathf.Atan2(direction.y ,direction.x)*Mathf.Rad2Deg;			
+		angle = Mathf.Atan2(direction.y ,direction.x)*Mathf.Rad2Deg;			
         Transform bullet = BulletQueue.Dequeue();        
 		bullet.renderer.enabled = false;
         // The sprite points along its local y, so 270 is added to the atan2 angle.
