@@ -46,8 +46,8 @@ public class L_BackGround : MonoBehaviour {
 		TotalScore.renderer.enabled = false;
 		
 		// Both handlers are unsubscribed in OnDisable.
-		GameEventManager.GameOver += new GameEventManager.GameEvent(GameOver);
-		GameEventManager.GameStart += new GameEventManager.GameEvent(GameStart);
+		GameEventManager.GameOver += GameOver;
+		GameEventManager.GameStart += GameStart;
 		
 		CountDown.Play("CountDown");
 		 
@@ -94,8 +94,8 @@ public class L_BackGround : MonoBehaviour {
 	}
 	
 	void OnDisable(){
-		GameEventManager.GameOver -= new GameEventManager.GameEvent(GameOver);
-		GameEventManager.GameStart -= new GameEventManager.GameEvent(GameStart);
+		GameEventManager.GameOver -= GameOver;
+		GameEventManager.GameStart -= GameStart;
 		
 	}
 	

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class SpecialEnemy : MonoBehaviour {
@@ -19,14 +18,14 @@ public class SpecialEnemy : MonoBehaviour {
 		Addamount = false;
 		Text.renderer.enabled = false;
 		senemy = GetComponent<tk2dSprite>();
-		senemy.spriteId = UnityEngine.Random.Range(0, 2);
+		senemy.spriteId = Random.Range(0, 2);
 		Text.spriteId = senemy.spriteId + 2;
 
 		if(GameControl.direction == 0) {
-			rigidbody.AddForce(UnityEngine.Random.Range(-2.0f, -1.0f), UnityEngine.Random.Range(11.0f, 12.5f), 0, ForceMode.VelocityChange);
+			rigidbody.AddForce(Random.Range(-2.0f, -1.0f), Random.Range(11.0f, 12.5f), 0, ForceMode.VelocityChange);
 		}
 		if(GameControl.direction == 1) {
-			rigidbody.AddForce(UnityEngine.Random.Range(1.0f, 2.0f), UnityEngine.Random.Range(11.0f, 12.5f), 0, ForceMode.VelocityChange);
+			rigidbody.AddForce(Random.Range(1.0f, 2.0f), Random.Range(11.0f, 12.5f), 0, ForceMode.VelocityChange);
 		}
 	}
 	
