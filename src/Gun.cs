@@ -12,10 +12,7 @@ public class Gun : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		if(Button.isPause || BackGround.isover) {
-			;
-		}
-		else {
+		if(!Button.isPause && !BackGround.isover) {
 			// Offset from the gun to the pointer in world space; its angle below drives the
 			// rotation.
 			direction = Camera.main.ScreenToWorldPoint(Input.mousePosition) - transform.localPosition;

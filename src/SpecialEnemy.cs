@@ -38,10 +38,7 @@ public class SpecialEnemy : MonoBehaviour {
 		}
 
 		if(istrigger && Input.GetMouseButton(0)) {
-			if(Button.isPause || BackGround.isover) {
-				;
-			}
-			else {
+			if(!Button.isPause && !BackGround.isover) {
 				Text.renderer.enabled = true;
 				// Disabling this script stops Update, so a second tap can't retrigger the effect.
 				enabled = false;
