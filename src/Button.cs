@@ -198,8 +198,7 @@ public class Button : MonoBehaviour {
 			
 			audio.Play();
 	}
-		string shareText = null;
-		shareText = "分分钟就" + BackGround.totalscore + "分上下,感觉还是极好的!";
+		string shareText = "分分钟就" + BackGround.totalscore + "分上下,感觉还是极好的!";
 		EasySDK.CallShare(shareText);
 
 

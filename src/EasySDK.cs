@@ -97,7 +97,6 @@ public class EasySDK : MonoBehaviour
         }
     }
 
-	private bool isPause = true;
 	void Start()
 	{
 		UmengController.InitUmeng(umengAppKey);
@@ -106,8 +105,7 @@ public class EasySDK : MonoBehaviour
 
 	void OnApplicationPause(bool pauseStatus)
     {
-		isPause = pauseStatus;
-		if (isPause)
+		if (pauseStatus)
 		{
 			UmengController.onPause();
 		}

@@ -552,8 +552,7 @@ public class L_BossControl : MonoBehaviour {
 	}
 	IEnumerator BAscore()
 	{
-		Vector3 bp;
-		bp = this.transform.localPosition;
+		Vector3 bp = this.transform.localPosition;
 		//生成在Boss上
 		Baddscore.transform.localPosition = new Vector3(bp.x+0.7288f,bp.y+1.1018f,bp.z-0.11f);
 		Baddscore.renderer.enabled = true;

@@ -249,9 +249,8 @@ public class L_Button : MonoBehaviour
 	{
 		if(Button.sound)
 			this.audio.Play();
-		string gt = null;
-		gt = "别问我复活了几次,反正就是打到了"+L_Enemy.score+"分，求超越!";
-		EasySDK.CallShare(gt);
+		string shareText = "别问我复活了几次,反正就是打到了"+L_Enemy.score+"分，求超越!";
+		EasySDK.CallShare(shareText);
 	}
 	void Pay1_close()
 	{
