@@ -21,9 +21,9 @@ public class BackGround : MonoBehaviour {
 	private bool isstart;
 	public static bool isover;
 	public GameObject[] Right;
-	public static bool Combos10;
 	public static bool Combos20;
-	public static bool Combos30;
+	public static bool Combos40;
+	public static bool Combos60;
 	public static bool TouchBomb;
 	public static bool MissZombie;
 	public static bool isHit;
@@ -40,9 +40,9 @@ public class BackGround : MonoBehaviour {
 		Right[4].renderer.enabled = false;
 		// These flags are static, so they keep their values across scene loads. They must be
 		// cleared here, or a restarted round would inherit the last round's bonus results.
-		Combos10 = false;
 		Combos20 = false;
-		Combos30 = false;
+		Combos40 = false;
+		Combos60 = false;
 		TouchBomb = false;
 		MissZombie = false;
 		
@@ -173,9 +173,9 @@ public class BackGround : MonoBehaviour {
 	{
 		// The thresholds are checked independently. Reaching 60 combos sets all three flags, so
 		// all three combo bonuses are paid.
-		if(Enemy.Combos>59)Combos30 = true;
-		if(Enemy.Combos>39)Combos20 = true;
-		if(Enemy.Combos>19)Combos10 = true;
+		if(Enemy.Combos>59)Combos60 = true;
+		if(Enemy.Combos>39)Combos40 = true;
+		if(Enemy.Combos>19)Combos20 = true;
 	}
 	/// <summary>
 	/// Adds each earned bonus and lights its tick. The most a round can gain this way is
@@ -183,17 +183,17 @@ public class BackGround : MonoBehaviour {
 	/// </summary>
 	void GetTarget()
 	{
-		if(Combos10)
+		if(Combos20)
 		{
 			totalscore += 2000;
 			Right[2].renderer.enabled = true;
 		}
-		if(Combos20)
+		if(Combos40)
 		{
 			totalscore += 5000;
 			Right[1].renderer.enabled = true;
 		}
-		if(Combos30)
+		if(Combos60)
 		{
 			totalscore += 10000;
 			Right[0].renderer.enabled = true;
