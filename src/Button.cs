@@ -17,7 +17,7 @@ public class Button : MonoBehaviour {
 	public tk2dSprite Music;
 	public static bool sound;
 	public static bool isPause;
-	public static int a = 1;
+	public static int soundState = 1;
 	void Awake () {
 		
 	}
@@ -39,16 +39,16 @@ public class Button : MonoBehaviour {
 			Application.Quit();
 		}
 		
-		// a is 1 for sound on and -1 for off. It is applied every frame, so a toggle takes effect
-		// on the next frame.
-		if(a == 1)
+		// soundState is 1 for sound on and -1 for off. It is applied every frame, so a toggle takes
+		// effect on the next frame.
+		if(soundState == 1)
 		{
 			Tcamera.GetComponent<AudioListener>().enabled = true;
 			Music.spriteId = 0;
 			sound = true;
 			GameObject.Find("tk2dCamera").GetComponent<AudioSource>().mute = false;
 		}
-		if(a == -1)
+		if(soundState == -1)
 		{
 			Tcamera.GetComponent<AudioListener>().enabled = false;
 			Music.spriteId = 1;
@@ -188,8 +188,8 @@ public class Button : MonoBehaviour {
 	void MusicOnClick()
 	{
 		// Toggles between 1 and -1 and saves the choice under "sound".
-		a *= -1;
-		PlayerPrefs.SetInt("sound",a);
+		soundState *= -1;
+		PlayerPrefs.SetInt("sound",soundState);
 	}
 	
 	void Button_Share()

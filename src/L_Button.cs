@@ -76,7 +76,7 @@ public class L_Button : MonoBehaviour
 		if(iswait) wait.SetActive(true);
 		else wait.SetActive(false);
 		//用户打开音乐
-		if(Button.a == 1)
+		if(Button.soundState == 1)
 		{
 			Lcamera.GetComponent<AudioListener>().enabled = true;
 			Music.spriteId = 0;
@@ -84,7 +84,7 @@ public class L_Button : MonoBehaviour
 			GameObject.Find("tk2dCamera").GetComponent<AudioSource>().mute = false;
 		}
 		//用户关闭音乐
-		if(Button.a == -1)
+		if(Button.soundState == -1)
 		{
 			Lcamera.GetComponent<AudioListener>().enabled = false;
 			Music.spriteId = 1;
@@ -201,9 +201,9 @@ public class L_Button : MonoBehaviour
 	}
 	void MusicOnClick() 
 	{
-		Button.a *= -1;
+		Button.soundState *= -1;
 		this.audio.Play();
-		PlayerPrefs.SetInt("sound",Button.a);
+		PlayerPrefs.SetInt("sound",Button.soundState);
 	}
 	
 	void fuhuoYDown()

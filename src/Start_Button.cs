@@ -24,8 +24,8 @@ public class Start_Button : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Button.a holds the sound state, 1 for on and -1 for off, and is saved under "sound". With no
-	/// saved key, only Button.sound is set here.
+	/// Button.soundState is 1 for sound on and -1 for off, and is saved under "sound". With no saved
+	/// key, only Button.sound is set here.
 	/// </summary>
 	void Start () {
 		
@@ -34,7 +34,7 @@ public class Start_Button : MonoBehaviour {
 				Button.sound =true;
 		}
 		if (PlayerPrefs.HasKey ("sound")) {
-			Button.a = PlayerPrefs.GetInt ("sound");
+			Button.soundState = PlayerPrefs.GetInt ("sound");
 		}
 		
 	}
@@ -50,7 +50,7 @@ public class Start_Button : MonoBehaviour {
 
 		
 		// The state is reapplied every frame. A value other than 1 or -1 changes nothing.
-		if (Button.a == 1) {
+		if (Button.soundState == 1) {
 			Scamera.GetComponent<AudioListener> ().enabled = true;
 			Music.spriteId = 0;
 			Button.sound = true;
@@ -61,7 +61,7 @@ public class Start_Button : MonoBehaviour {
 			
 		}
 		
-		if (Button.a == -1) {
+		if (Button.soundState == -1) {
 			Scamera.GetComponent<AudioListener> ().enabled = false;
 			Music.spriteId = 1;
 			Button.sound = false;
@@ -155,8 +155,8 @@ public class Start_Button : MonoBehaviour {
        
         // Multiplying by -1 swaps 1 and -1. A value of 0 would stay 0 and never toggle. The new
         // value is saved at once, and Update applies it on the next frame.
-        Button.a = Button.a * -1;
-       PlayerPrefs.SetInt ("sound", Button.a);
+        Button.soundState = Button.soundState * -1;
+       PlayerPrefs.SetInt ("sound", Button.soundState);
 
 
      }

@@ -22,7 +22,7 @@ public class MenuTests : GameTest
 		Relaunch();
 		Start(Scenes.Menu);
 		Do("wait 1");
-		Assert.Equal(-1, Button.a);
+		Assert.Equal(-1, Button.soundState);
 		Assert.DoesNotContain("tk2dCamera#0", Runtime.played);
 
 		Application.LoadLevel(Scenes.LifeMode);
