@@ -14,14 +14,14 @@ public class L_BossControl : MonoBehaviour {
 	bool ismove;
 	float hitCD = 0f;
 	float fireCD = 0f;
-	int a;
+	int milestone;
 	int behit; //bosshit
 	public static int bossstyle;
 	float speed;
 	void Start () {
 		Baddscore.renderer.enabled = false;
 		L_Enemy.score = 0;
-		a = 0;
+		milestone = 0;
 		stage = 0;
 		bossstyle = 0;
 		this.gameObject.SetActive(true);
@@ -318,60 +318,60 @@ public class L_BossControl : MonoBehaviour {
 	//是否是bosstime
 	void isbosstime()
 	{
-		// Each threshold only fires when a is even; a odd means a boss is pending spawn in
-		// bossappear, and a even past the threshold waits for the next milestone. Example: score
-		// 15000 with a 0 sets bosstime and a to 1.
-		if(L_Enemy.score >= 15000&&a == 0)
+		// Each threshold only fires when milestone is even; milestone odd means a boss is pending
+		// spawn in bossappear, and milestone even past the threshold waits for the next one.
+		// Example: score 15000 with milestone 0 sets bosstime and milestone to 1.
+		if(L_Enemy.score >= 15000&&milestone == 0)
 		{
 			bosstime = true;
-			a ++;
+			milestone ++;
 		}
 		
-		if(L_Enemy.score >= 40800&&a == 2)
+		if(L_Enemy.score >= 40800&&milestone == 2)
 		{
 			bosstime = true;
-			a ++;
+			milestone ++;
 		}
-		if(L_Enemy.score >= 70900&&a == 4)
+		if(L_Enemy.score >= 70900&&milestone == 4)
 		{
 			bosstime = true;
-			a ++;
+			milestone ++;
 		}
-		if(L_Enemy.score >= 106900&&a == 6)
+		if(L_Enemy.score >= 106900&&milestone == 6)
 		{
 			bosstime = true;
-			a ++;
+			milestone ++;
 		}
 	}	
 	//boss生成
 	void bossappear()
 	{
 		//第一次boss
-		if(a == 1)
+		if(milestone == 1)
 		{
 			bosslife = 23;
 			StartCoroutine("appear");
 			stage ++;
-			a ++;
+			milestone ++;
 		}
 		//第二次boss
-		if(a == 3)
+		if(milestone == 3)
 		{
 			bosslife = 27;
 			StartCoroutine("appear");
 			stage ++;
-			a ++;
+			milestone ++;
 		}
 		//第三次boss
-		if(a == 5)
+		if(milestone == 5)
 		{
 			bosslife = 33;
 			StartCoroutine("appear");
 			stage ++;
-			a ++;
+			milestone ++;
 		}
 		//第四次boss
-		if(a == 7)
+		if(milestone == 7)
 		{
 			// Stage 4 starts directly in style 3, so its collider waits 2 s for Bcollider1 like a
 			// phase change.
@@ -381,7 +381,7 @@ public class L_BossControl : MonoBehaviour {
 			this.collider.enabled = false;
 			Invoke("Bcollider1",2f);
 			stage ++;
-			a ++;
+			milestone ++;
 		}
 	}
 	//boss
