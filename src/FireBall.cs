@@ -18,7 +18,7 @@ public class FireBall : MonoBehaviour {
 	/// Shared across all fireballs so that, under boss style 3, each new fireball takes the next of
 	/// the three flame paths in turn: 0, then 1, then 2, then back to 0.
 	/// </summary>
-	public static int num = 0;
+	public static int nextPath = 0;
 	
 	// Use this for initialization
 	void Start () {
@@ -55,16 +55,16 @@ public class FireBall : MonoBehaviour {
 		}
 		
 		if(L_BossControl.bossstyle == 3){
-				if(num == 0){
-					num++;
+				if(nextPath == 0){
+					nextPath++;
 					StartCoroutine("fire");
 				}
-				else if(num == 1){
-					num++;
+				else if(nextPath == 1){
+					nextPath++;
 					StartCoroutine("fire1");
 				}
-				else if(num == 2){
-					num = 0;
+				else if(nextPath == 2){
+					nextPath = 0;
 					StartCoroutine("fire2");
 				}
 			}
