@@ -188,7 +188,7 @@ public class EasySDK : MonoBehaviour
   
 	public void SSWSdkConfig(string orientationStr)
 	{
-		SDKUtil.AndriodConfig(shareimg, umengAppKey, weixinAppId, weixinAppSecret, qqAppId, qqAppSecret, orientationStr);
+		SDKUtil.AndroidConfig(shareimg, umengAppKey, weixinAppId, weixinAppSecret, qqAppId, qqAppSecret, orientationStr);
 		
 		SDKUtil.IOSConfig(umengAppKey, weixinAppId, weixinAppSecret, qqAppId, qqAppSecret, shareTitle, shareUrl, adsMogoKey);
 	}

@@ -7,12 +7,12 @@ public class SDKUtil
     /**
      * 在安卓项目中配置AndroidManifest.xml
      */
-    public static void AndriodConfig(Texture2D shareimg,string umengAppKey,string weixinAppId,string weixinAppSecret,string qqAppId,string qqAppSecret,string orientationStr)
+    public static void AndroidConfig(Texture2D shareimg,string umengAppKey,string weixinAppId,string weixinAppSecret,string qqAppId,string qqAppSecret,string orientationStr)
     {
         // Reads the whole manifest into memory before saveFile reopens the same path with
         // FileMode.Create. Create truncates the file, so the read must finish first.
         string readPath = Application.dataPath + "/Plugins/Android/AndroidManifest.xml";
-        saveFile(readPath,readAndriodFile(readPath,umengAppKey,weixinAppId,weixinAppSecret,qqAppId,qqAppSecret,orientationStr));
+        saveFile(readPath,readAndroidFile(readPath,umengAppKey,weixinAppId,weixinAppSecret,qqAppId,qqAppSecret,orientationStr));
 
         if (shareimg != null)
         {
@@ -41,7 +41,7 @@ public class SDKUtil
     /// Rewrites the file line by line. A matching line is replaced whole, so each meta-data element
     /// must sit on a single line, and its indentation and any other content on that line are lost.
     /// </summary>
-    public static string readAndriodFile(string path,string umengAppKey,string weixinAppId,string weixinAppSecret,string qqAppId,string qqAppSecret,string orientationStr)
+    public static string readAndroidFile(string path,string umengAppKey,string weixinAppId,string weixinAppSecret,string qqAppId,string qqAppSecret,string orientationStr)
     {
         StreamReader sr = File.OpenText(path);
         string strOutput = string.Empty;
@@ -159,11 +159,11 @@ public class SDKUtil
     /// </summary>
     public static void saveFile(string path, string text)
     {
-        FileStream rd = new FileStream(path, FileMode.Create, FileAccess.Write);
-        StreamWriter writer2 = new StreamWriter(rd);
-        writer2.Write(text);
-        writer2.Flush();
-        writer2.Close();
+        FileStream stream = new FileStream(path, FileMode.Create, FileAccess.Write);
+        StreamWriter writer = new StreamWriter(stream);
+        writer.Write(text);
+        writer.Flush();
+        writer.Close();
     }
     #endregion
 

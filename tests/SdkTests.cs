@@ -65,10 +65,10 @@ public class SdkTests : GameTest
 	{
 		var manifest = Path.Combine(folder, "AndroidManifest.xml");
 		File.WriteAllLines(manifest, new[] { "<meta-data android:name=\"UMENG_APPKEY\" android:value=\"old\"/>", "<meta-data android:name=\"qqAppID\" android:value=\"old\"/>", "android:screenOrientation=\"old\"" });
-		var text = SDKUtil.readAndriodFile(manifest, null, "", "", null, null, "AutoRotation");
+		var text = SDKUtil.readAndroidFile(manifest, null, "", "", null, null, "AutoRotation");
 		Assert.Equal("<meta-data android:name=\"UMENG_APPKEY\" android:value=\"\"/>\n<meta-data android:name=\"qqAppID\" android:value=\"old\"/>\nandroid:screenOrientation=\"landscape\"\n", text);
-		Assert.EndsWith("android:screenOrientation=\"portrait\"\n", SDKUtil.readAndriodFile(manifest, "k", "", "", "", "", "PortraitUpsideDown"));
-		Assert.EndsWith("android:screenOrientation=\"Sensor\"\n", SDKUtil.readAndriodFile(manifest, "k", "", "", "", "", "Sensor"));
+		Assert.EndsWith("android:screenOrientation=\"portrait\"\n", SDKUtil.readAndroidFile(manifest, "k", "", "", "", "", "PortraitUpsideDown"));
+		Assert.EndsWith("android:screenOrientation=\"Sensor\"\n", SDKUtil.readAndroidFile(manifest, "k", "", "", "", "", "Sensor"));
 	}
 
 	[Fact]
